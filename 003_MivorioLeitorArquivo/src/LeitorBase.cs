@@ -20,6 +20,17 @@ namespace Mivorio.LeitorArquivo
             _linhasArquivo = linhasArquivo;
         }
 
+        /// <summary>
+        /// Keeps the text's lines; a final line break gives no extra empty line.
+        /// </summary>
+        public LeitorBase(string linhasArquivo)
+        {
+            _linhasArquivo = new List<string>();
+            using (var leitor = new StringReader(linhasArquivo))
+                for (string linha; (linha = leitor.ReadLine()) != null;)
+                    _linhasArquivo.Add(linha);
+        }
+
         public LeitorBase(string caminhoArquivo, Encoding encoding) :
             this(File.ReadAllText(caminhoArquivo, encoding)) { }
 

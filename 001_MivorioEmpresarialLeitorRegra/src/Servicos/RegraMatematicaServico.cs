@@ -108,7 +108,7 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                         {
                             // Only parse errors are rethrown, naming the field; other failures
                             // leave the target unchanged.
-                            if (ex.Message.Contains("Unexpected token"))
+                            if (ex is SyntaxErrorException || ex.Message.Contains("Unexpected token"))
                             {
                                 throw new Exception("Erro na Regra de Calculo do campo " + (setarValor.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false)[0] as DescricaoCampoRegraAttribute).Nome);
                             }

@@ -1,3 +1,4 @@
+using System;
 using Autofac;
 using IntegradorHubCount.Contratos.Requisicoes;
 using IntegradorHubCount.Servicos.Requisicoes;
@@ -7,9 +8,10 @@ namespace IntegradorHubCount.InjecaoDependencia
     public class ModuloBase : Module
     {
         /// <summary>
-        /// Base address for every request made through the container's IApiRest.
+        /// Base address for every request made through the container's IApiRest; the setting
+        /// HUBCOUNT_URL, when present, takes the place of the address below.
         /// </summary>
-        private readonly string _url = "https://api.hubcount.com.br/api/services/app/mivorio/";
+        private readonly string _url = Environment.GetEnvironmentVariable("HUBCOUNT_URL") ?? "https://api.hubcount.com.br/api/services/app/mivorio/";
 
         protected override void Load(ContainerBuilder builder)
         {

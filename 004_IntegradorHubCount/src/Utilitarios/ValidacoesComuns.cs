@@ -104,7 +104,7 @@ namespace IntegradorHubCount.Utilitarios
         /// <summary>
         /// Verifica se o objeto informado não é nulo, vazio ou contém valores significativos.
         /// </summary>
-        public static bool NaoEhNuloOuVazio<T>(T obj)
+        public static bool NaoEhNuloOuVazio<T>(this T obj)
         {
             if (obj == null)
                 return false;

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using Mivorio.Empresarial.LeitorRegra.Entidades.Atributos;
+using Mivorio.Empresarial.LeitorRegra.Servicos;
+using Xunit;
+
+namespace Mivorio.Testes
+{
+    public class LeitorRegraTestes
+    {
+        public class Item
+        {
+            [DescricaoCampoRegra(Nome = "Valor")]
+            public decimal Valor { get; set; }
+
+            [DescricaoCampoRegra(Nome = "Quantidade")]
+            public decimal Quantidade { get; set; }
+
+            [DescricaoCampoRegra(Nome = "Total")]
+            public decimal Total { get; set; }
+
+            [DescricaoCampoRegra(Nome = "Regra", CampoRegra = true, ReceberRegra = "Total")]
+            public string Regra { get; set; }
+        }
+
+        private static Item Calcular(string regra)
+        {
+            var item = new Item { Valor = 12.5m, Quantidade = 4, Regra = regra };
+            new RegraMatematicaServico().CalcularRegra<Item>(new List<object> { item });
+            return item;
+        }
+
+        [Fact]
+        public void CalcularRegra_GravaOResultadoDaFormulaNoCampoDestino()
+        {
+            Assert.Equal(45m, Calcular("(@Valor*@Quantidade)-5").Total);
+        }
+
+        [Fact]
+        public void CalcularRegra_NomeSemCampoContaZero()
+        {
+            Assert.Equal(12.5m, Calcular("@Valor+@Frete").Total);
+        }
+
+        [Fact]
+        public void CalcularRegra_FormulaInvalidaLancaErroComONomeDoCampo()
+        {
+            var erro = Assert.Throws<Exception>(() => Calcular("@Valor*/@Quantidade"));
+            Assert.Equal("Erro na Regra de Calculo do campo Total", erro.Message);
+        }
+    }
+}
