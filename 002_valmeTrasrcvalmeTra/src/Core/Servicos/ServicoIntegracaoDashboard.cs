@@ -71,12 +71,12 @@ namespace valmeTra.src.valmeTra.Core.Servicos
               .DefinirCnpjEmpresa(_criptografiaServico.Decifra(empresa.CnpjCpf))
               .DefinirCnpjEscritorioContabil(filialEmpresa.Entidades.NumeroCPFCNPJSemFormatacao)
               .DefinirToken(_dadosConexao.TokevalmeTra)
-              .DefinirTipoLink(IntegradorHubCount.Utilitarios.Enums.ETipoLink.DashBoard)
+              .DefinirTipoLink(IntegradorHubCount.Utilitarios.Enums.ETipoLink.HubCountBI)
               .Construir();
 
             var resultado = await _integrador.GerarLinkMagico(dtoDashboard);
 
-            return resultado.Sucesso ? resultado.Valor.Resultado : null;
+            return resultado.Sucesso ? resultado.Valor.Resultado?.ToString() : null;
         }
     }
 }

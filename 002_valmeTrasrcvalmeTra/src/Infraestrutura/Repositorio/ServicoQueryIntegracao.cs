@@ -1,6 +1,5 @@
 using Autofac;
 using valmeTra.src.valmeTra.Core.Domain.Interfaces;
-using Mivorio.Empresarial.Bibliotecas.Utilitarios;
 using Mivorio.Empresarial.BD;
 using Mivorio.Empresarial.BD.Tabelas;
 using System;
@@ -32,7 +31,7 @@ namespace valmeTra.src.valmeTra.Infraestrutura.Repositorio
         /// Loads the company and the branch of the current connection at the same time. Either
         /// value is whatever BuscarUmRegistroAsync returns when no row matches.
         /// </summary>
-        public async Task<(Empresa dadosEmpresa, Filial dadosFilial)> BuscarDadosDeCpfCnpjEmpresaEFilial()
+        public async Task<(Empresa, Filial)> BuscarDadosDeCpfCnpjEmpresaEFilial()
         {
             // The scope is disposed when the method returns, which also disposes both contexts. It
             // is only disposed after both awaited queries have finished.

@@ -9,7 +9,7 @@ namespace valmeTra.src.valmeTra.Core.Domain.Interfaces
     /// bound to the UI.
     /// </summary>
     public interface IServicoIntegracao { 
-        Task ProcessarIntegracaoAsync(Mivorio.Empresarial.BD.Tabelas.HubCount.ConfiguracaoHubcount configuracao, System.Collections.ObjectModel.ObservableCollection<valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns.StatusIntegracao> statusIntegracao);
+        Task ProcessarIntegracaoAsync(Mivorio.Empresarial.BD.Tabelas.HubCount.ConfiguracaoHubcount configuracao, System.Collections.ObjectModel.ObservableCollection<global::valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns.StatusIntegracao> statusIntegracao);
     }
 
     public interface IServicoIntegracaoConta

@@ -6,9 +6,9 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
     using System.Threading.Tasks;
     using Autofac;
     using IntegradorHubCount.Contratos;
-    using valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
-    using valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos;
-    using valmeTra.src.valmeTra.Core.Domain.Interfaces;
+    using global::valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
+    using global::valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos;
+    using global::valmeTra.src.valmeTra.Core.Domain.Interfaces;
     using Mivorio.Empresarial.Utilitarios;
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// empty ones. Each lambda reads from the captured conta, not from its parameter c, so it
         /// must only be applied to that same instance.
         /// </summary>
-        protected override List<(string DadosJson, Action<ContaReceberDto> Mapear)> ObterMapeamentos(ContaReceberDto conta) =>
+        protected override List<(string dadosImportacaoDto, Action<ContaReceberDto> action)> ObterMapeamentos(ContaReceberDto conta) =>
         new List<(string DadosJson, Action<ContaReceberDto> Mapear)>
         {
             (conta.DadosParcelas, (c) => c.Parcelas = UtilitarioJson.DesserializarJson<List<ContaReceberParcelaDto>>(conta.DadosParcelas)),

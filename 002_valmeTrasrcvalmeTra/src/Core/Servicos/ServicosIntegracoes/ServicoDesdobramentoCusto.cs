@@ -99,7 +99,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// Each tuple pairs an embedded JSON column with the assignment that deserializes it into
         /// the matching typed property.
         /// </summary>
-        protected override List<(string Json, Action<DesdobramentoCustoDto> Map)> ObterMapeamentos(DesdobramentoCustoDto desdobramento)
+        protected override List<(string dadosImportacaoDto, Action<DesdobramentoCustoDto> action)> ObterMapeamentos(DesdobramentoCustoDto desdobramento)
         {
             return
             [

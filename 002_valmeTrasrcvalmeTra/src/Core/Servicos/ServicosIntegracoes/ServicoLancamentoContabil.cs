@@ -99,7 +99,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// Maps each embedded JSON column of an entry onto its typed property. The first item of
         /// each pair is the raw source field.
         /// </summary>
-        protected override List<(string Json, Action<LancamentoContabilDto> Map)> ObterMapeamentos(LancamentoContabilDto lancamentoContabil)
+        protected override List<(string dadosImportacaoDto, Action<LancamentoContabilDto> action)> ObterMapeamentos(LancamentoContabilDto lancamentoContabil)
         {
             return
             [

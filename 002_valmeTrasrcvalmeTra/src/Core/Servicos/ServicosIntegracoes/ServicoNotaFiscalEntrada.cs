@@ -102,7 +102,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// Each entry pairs a raw JSON field with the assignment that fills its typed property from
         /// that field.
         /// </summary>
-        protected override List<(string Json, Action<NotaFiscalEntradaDto> Map)> ObterMapeamentos(NotaFiscalEntradaDto nota)
+        protected override List<(string dadosImportacaoDto, Action<NotaFiscalEntradaDto> action)> ObterMapeamentos(NotaFiscalEntradaDto nota)
         {
             return
             [

@@ -114,7 +114,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// typed property from it. The string is paired with its action so the base class can see
         /// the source value for each field.
         /// </summary>
-        protected override List<(string, Action<NotaFiscalOutrasDto>)> ObterMapeamentos(NotaFiscalOutrasDto nota)
+        protected override List<(string dadosImportacaoDto, Action<NotaFiscalOutrasDto> action)> ObterMapeamentos(NotaFiscalOutrasDto nota)
         {
             return new List<(string, Action<NotaFiscalOutrasDto>)>()
             {

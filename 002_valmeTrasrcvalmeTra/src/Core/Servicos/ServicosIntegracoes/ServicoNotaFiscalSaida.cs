@@ -88,7 +88,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
         /// Pairs each raw JSON column of the record with the action that expands it into its typed
         /// property. Each action reads the column from the captured nota, not from its argument n.
         /// </summary>
-        protected override List<(string dadosJson, Action<NotaFiscalSaidaDto> mapearPara)> ObterMapeamentos(NotaFiscalSaidaDto nota)
+        protected override List<(string dadosImportacaoDto, Action<NotaFiscalSaidaDto> action)> ObterMapeamentos(NotaFiscalSaidaDto nota)
         {
             return new List<(string dadosJson, Action<NotaFiscalSaidaDto> mapearPara)>
             {
