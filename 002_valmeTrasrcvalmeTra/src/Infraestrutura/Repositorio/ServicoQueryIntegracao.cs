@@ -303,8 +303,8 @@ namespace valmeTra.src.valmeTra.Infraestrutura.Repositorio
             queryLancamentoContabil.AppendLine("CABECALHO.DS_COMPLEMENTO AS Complemento,");
             queryLancamentoContabil.AppendLine(RetornarQueryFilial("DadosFilial", "CABECALHO.CD_FILIAL") ?? "");
             queryLancamentoContabil.AppendLine(RetornarQueryUsuario("DadosUsuario", "CABECALHO.CD_USUARIO") ?? "");
-            queryLancamentoContabil.AppendLine(RetornarQueryContaContabil("DadosContaContabilDebito", "CABECALHO.CD_CONTA_DEBITO") ?? "");
-            queryLancamentoContabil.AppendLine(RetornarQueryContaContabil("DadosContaContabilCredito", "CABECALHO.CD_CONTA_CREDITO") ?? "");
+            queryLancamentoContabil.AppendLine(RetornarQueryContaContabil("DadosContaDebito", "CABECALHO.CD_CONTA_DEBITO") ?? "");
+            queryLancamentoContabil.AppendLine(RetornarQueryContaContabil("DadosContaCredito", "CABECALHO.CD_CONTA_CREDITO") ?? "");
             queryLancamentoContabil.AppendLine(RetornarQueryContaContabilHistorico("DadosHistorico", "CABECALHO.CD_HISTORICO") ?? "");
             queryLancamentoContabil.AppendLine(RetornarQueryEntidade("DadosEntidade", "CABECALHO.CD_ENTIDADE") ?? "");
             // The origin label closes the column list, because it has no trailing comma.

@@ -153,6 +153,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                     item.Obra = item.DadosObra.DesserializarJson<NotaFiscalSaidaDadosSimplesDto>();
                     item.TabelaContabil = item.DadosTabelaContabil.DesserializarJson<NotaFiscalSaidaDadosSimplesDto>();
                     item.Usuario = item.DadosUsuario.DesserializarJson<NotaFiscalSaidaDadosSimplesDto>();
+                    item.Vendedor = item.DadosVendedor.DesserializarJson<NotaFiscalSaidaEntidadeDto>();
                 }
             }
         }

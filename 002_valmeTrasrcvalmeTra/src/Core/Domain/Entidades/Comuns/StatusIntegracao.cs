@@ -77,7 +77,6 @@ namespace valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns
             if (_estado == EStatusIntegracao.Carregando && !_cancellationTokenSource.IsCancellationRequested)
             {
                 _cancellationTokenSource.Cancel();
-                Dispose();
                 Estado = EStatusIntegracao.Cancelado;
                 Erros.Clear();
                 Erros.Add("Integração cancelada pelo usuário.");
@@ -130,7 +129,9 @@ namespace valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns
 
         public StatusIntegracao IncrementarQuantidadeRegistrosProcessados(int valor = 1)
         {
-            QuantidadeRegistrosProcessados += valor;
+            // Pages run in parallel, so the count is added atomically.
+            Interlocked.Add(ref _quantidadeRegistrosProcessados, valor);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(QuantidadeRegistrosProcessados)));
             return this;
         }
 

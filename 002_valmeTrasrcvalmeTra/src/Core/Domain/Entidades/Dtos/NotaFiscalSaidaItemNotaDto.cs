@@ -32,6 +32,8 @@ namespace valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos
 
         public string DadosUsuario { get; set; }
 
+        public string DadosVendedor { get; set; }
+
         public NotaFiscalSaidaDadosSimplesDto Lote { get; set; }
 
         public NotaFiscalSaidaDadosSimplesDto Material { get; set; }
@@ -97,6 +99,11 @@ namespace valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos
         }
 
         public bool ShouldSerializeDadosUsuario()
+        {
+            return false;
+        }
+
+        public bool ShouldSerializeDadosVendedor()
         {
             return false;
         }
