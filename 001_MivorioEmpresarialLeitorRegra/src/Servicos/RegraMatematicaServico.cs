@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
  
  
 namespace Mivorio.Empresarial.LeitorRegra.Servicos
@@ -52,14 +53,14 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                     
                     // Commas become dots so decimal commas reach DataTable.Compute as decimal
                     // points.
-                    var regra = propriedadeRegra.GetValue(dados, null).ToString().Replace("\n","").Replace(",",".");
+                    var regra = propriedadeRegra.GetValue(dados, null).ToString().Replace("\r","").Replace("\n","").Replace(",",".");
  
  
  
 
-                        // Stripping operators and digits leaves only field names, split on '@' so
-                        // each can be matched against attribute names.
-                        string[] palavras = RemoverCaracteresEspecificos(regra, new List<char> { '+', '-', '/', '*', '(', ')', '=', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0' }).Split('@');
+                        // Stripping operators, digits, spaces and dots leaves only field names, split
+                        // on '@' so each can be matched against attribute names.
+                        string[] palavras = RemoverCaracteresEspecificos(regra, new List<char> { '+', '-', '/', '*', '(', ')', '=', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0', ' ', '.' }).Split('@');
  
                         // Unstripped segments of the original formula, used afterwards to find
                         // names that matched no property.
@@ -71,10 +72,10 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                         if (attribute?.Length > 0)
                         {
                             DescricaoCampoRegraAttribute desc = attribute[0] as DescricaoCampoRegraAttribute;
-                            // Replace also rewrites every '@' as a space, so once a name matches,
-                            // the remaining segments lose their '@' markers.
+                            // Every '@' is rewritten as a space, so once a name matches, the remaining
+                            // segments lose their '@' markers; only the whole name is replaced.
                             if (desc != null && palavras.Contains(desc.Nome.Replace("@", "").ToString()))
-                                regra = regra.Replace("@", " ").Replace(desc.Nome, propertyInfoName.GetValue(dados, null).ToString().Replace(",", "."));
+                                regra = Regex.Replace(regra.Replace("@", " "), @"\b" + Regex.Escape(desc.Nome) + @"\b", propertyInfoName.GetValue(dados, null).ToString().Replace(",", "."));
                         }
                     }
 
@@ -88,7 +89,7 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                         if (decimal.TryParse(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', ' ' }), out numero))
                             regra = regra;
                         else
-                            regra = regra.Replace(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0', ' ', '.' }), "0");
+                            regra = Regex.Replace(regra, @"@?\b" + Regex.Escape(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0', ' ', '.' })) + @"\b", "0");
                     });
 
                     // Target property is the one whose Name equals ReceberRegra on the formula's
@@ -106,12 +107,9 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                         }
                         catch (Exception ex)
                         {
-                            // Only parse errors are rethrown, naming the field; other failures
-                            // leave the target unchanged.
-                            if (ex is SyntaxErrorException || ex.Message.Contains("Unexpected token"))
-                            {
-                                throw new Exception("Erro na Regra de Calculo do campo " + (setarValor.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false)[0] as DescricaoCampoRegraAttribute).Nome);
-                            }
+                            // Every failure (parse error, division by zero, a target that is not
+                            // decimal) is rethrown naming the field, so no target keeps a stale value.
+                            throw new Exception("Erro na Regra de Calculo do campo " + (setarValor.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false)[0] as DescricaoCampoRegraAttribute).Nome, ex);
                         }
                     }
                 }
