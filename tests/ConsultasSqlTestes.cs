@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.SqlServer.TransactSql.ScriptDom;
 using valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
 using valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos;
@@ -42,6 +43,16 @@ namespace Mivorio.Testes
             var colunas = ((QuerySpecification)exportacao.QueryExpression).SelectElements.OfType<SelectScalarExpression>()
                 .Select(x => x.ColumnName?.Value ?? ((ColumnReferenceExpression)x.Expression).MultiPartIdentifier.Identifiers.Last().Value);
             Assert.All(colunas, coluna => Assert.NotNull(dto.GetProperty(coluna)));
+        }
+
+        [Fact]
+        public void ConsultaOutrasNotas_AlmoxarifadosDeOrigemEDestinoBuscamColunasDistintas()
+        {
+            var consulta = Consultas.RetornarQueryNotaFiscalOutras();
+            string Coluna(string nome) => Regex.Match(consulta, @"CD_ALMOXARIFADO = (\S+)\s+FOR JSON PATH, WITHOUT_ARRAY_WRAPPER\s+\) AS " + nome + ",").Groups[1].Value;
+
+            Assert.Equal("ITEM.CD_ALMOFARIDAO_DESTINO", Coluna("DadosAlmoxarifadoDestino"));
+            Assert.NotEqual(Coluna("DadosAlmoxarifadoDestino"), Coluna("DadosAlmoxarifado"));
         }
     }
 }

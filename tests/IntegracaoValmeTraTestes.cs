@@ -171,30 +171,42 @@ namespace Mivorio.Testes
         }
 
         /// <summary>
-        /// Cancels the row, as its cancel button does, while the first page is being read.
+        /// Cancels the row, as its cancel button does, while the first page is being read, and
+        /// keeps that read open a while, so the paging loop stops while a page still runs.
         /// </summary>
         private sealed class BancoQueCancela(Dictionary<string, List<object>> tabelas, Func<StatusIntegracao> status) : BancoContextoMemoria(tabelas)
         {
-            public override Task<List<T>> ExecutarComandoAsync<T>(string sql, CancellationToken token = default)
+            public int PaginasAbertas;
+
+            public override async Task<List<T>> ExecutarComandoAsync<T>(string sql, CancellationToken token = default)
             {
                 if (sql.Contains("OFFSET"))
+                {
+                    Interlocked.Increment(ref PaginasAbertas);
                     status().ComandoCancelar.Execute(null);
-                return base.ExecutarComandoAsync<T>(sql, token);
+                    await Task.Delay(300);
+                    Interlocked.Decrement(ref PaginasAbertas);
+                }
+                return await base.ExecutarComandoAsync<T>(sql, token);
             }
         }
 
-        [Fact]
-        public async Task Integracao_CanceladaTerminaCancelada()
+        [Theory]
+        [MemberData(nameof(Integracoes))]
+        public async Task Integracao_CanceladaTerminaDepoisDasPaginasIniciadas(string nome, string tabela, object registro, string url, string caminho)
         {
-            StatusIntegracao status = new StatusIntegracao("Nota Fiscal Venda");
-            using var cenario = new CenarioValmeTra("11222333000181", "11444777000161", tabelas => new BancoQueCancela(tabelas, () => status));
-            cenario.Adicionar("TBL_NOTAS_FATURAMENTO", Enumerable.Range(1, 5001).Select(x => new NotaFiscalSaidaDto()).ToArray());
+            StatusIntegracao status = new StatusIntegracao(nome);
+            BancoQueCancela banco = null;
+            using var cenario = new CenarioValmeTra("11222333000181", "11444777000161", tabelas => banco = new BancoQueCancela(tabelas, () => status));
+            cenario.Adicionar(tabela, Enumerable.Repeat(registro, 5001).ToArray());
             var configuracao = await ConfigurarWebhooks(cenario);
 
             await cenario.Resolver<IServicoIntegracao>().ProcessarIntegracaoAsync(configuracao, new ObservableCollection<StatusIntegracao> { status });
 
+            Assert.Equal(0, banco.PaginasAbertas);
             Assert.Equal(EStatusIntegracao.Cancelado, status.Estado);
             Assert.Equal("Integração cancelada pelo usuário.", Assert.Single(status.Erros));
+            Assert.Empty(AmbienteTestes.HubCount.Envios(Url(configuracao, url)));
         }
     }
 }

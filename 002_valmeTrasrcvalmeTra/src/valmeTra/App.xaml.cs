@@ -88,9 +88,10 @@ namespace valmeTra
 				// is tested again on each resolution.
 				containerBuilder.Register<BancoContexto>(c =>
 				{
+					// Resolved before the try, so a settings failure shows only its own message.
+					var dadosConexao = c.Resolve<IDadosConexao>();
 					try
 					{
-						var dadosConexao = c.Resolve<IDadosConexao>();
 						// Tests the connection before the context is built so the user sees a
 						// database error instead of a later query failure.
 						BancoContexto.TestarConnectionString(dadosConexao.SqlConnectionBuilder);

@@ -974,7 +974,7 @@ namespace valmeTra.src.valmeTra.Infraestrutura.Repositorio
                 .AppendLine(RetornarQueryEntidade("DadosTecnico", "ITEM.CD_TECNICO") ?? "")
                 .AppendLine(RetornarQueryTabelaContabil("DadosTabelaContabil", "ITEM.CD_TABELA_CONTABIL") ?? "")
                 .AppendLine(RetornarQueryLote() ?? "")
-                .AppendLine(RetornarQueryAlmoxarifado("DadosAlmoxarifado", "ITEM.CD_ALMOFARIDAO_DESTINO") ?? "")
+                .AppendLine(RetornarQueryAlmoxarifado("DadosAlmoxarifado", "ITEM.CD_ALMOXARIFADO") ?? "")
                 .AppendLine(RetornarQueryAlmoxarifado("DadosAlmoxarifadoDestino", "ITEM.CD_ALMOFARIDAO_DESTINO") ?? "")
                 .AppendLine(RetornarQueryObra("DadosObra", "ITEM.CD_OBRA") ?? "")
                 .AppendLine(RetornarQueryUsuario("DadosUsuario", "ITEM.CD_USUARIO") ?? "")

@@ -66,7 +66,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                         // Waits for a free slot before starting each page, so at most
                         // _tamanhoSemaphore pages run at once; ProcessarPaginaAsync releases the
                         // slot in its finally block, so a failing page cannot keep its slot.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));
                     }
 

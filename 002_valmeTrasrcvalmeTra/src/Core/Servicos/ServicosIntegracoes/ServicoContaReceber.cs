@@ -65,7 +65,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                         // Waiting here before starting each page is what caps concurrency. Each
                         // ProcessarPaginaAsync call is passed the semaphore and must release it,
                         // or the loop blocks for good once every slot is taken.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         // The task is stored without being awaited, so pages overlap. Their
                         // exceptions only surface at WhenAll.
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));

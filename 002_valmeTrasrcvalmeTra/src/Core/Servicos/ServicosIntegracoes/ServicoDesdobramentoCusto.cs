@@ -70,7 +70,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                     {
                         // This throttles page tasks to the semaphore size. A cancellation here is
                         // reported as cancelled rather than as a failure.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));
                     }
 

@@ -70,7 +70,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                         // The loop waits for a free slot before starting each page, which keeps at
                         // most _tamanhoSemaphore pages in flight. A cancelled token ends up in
                         // Cancelar.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));
                     }
 

@@ -73,7 +73,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                     {
                         // Cancellation while waiting for a slot throws OperationCanceledException,
                         // and that lands in Cancelar rather than Falha.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));
                     }
 

@@ -81,7 +81,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                         // with that slot. If the token is cancelled while waiting,
                         // OperationCanceledException ends the loop and the run is marked as
                         // cancelled.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
 
                         tarefas.Add(
                             ProcessarPaginaAsync(

@@ -64,7 +64,10 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                         // in flight; ProcessarPaginaAsync gets the semaphore and must release it
                         // when its page ends, or this loop stalls. A cancelled token throws here
                         // and lands in the OperationCanceledException handler.
-                        await semaforo.WaitAsync(status.Token);
+                        // A cancelled wait first lets the pages already started end, so none
+                        // releases the semaphore after it is disposed.
+                        try { await semaforo.WaitAsync(status.Token); }
+                        catch (OperationCanceledException) { await Task.WhenAll(tarefas); throw; }
                         tarefas.Add(ProcessarPaginaAsync(pagina, url, semaforo, status));
                     }
 
