@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -61,6 +62,10 @@ namespace Mivorio.Testes
             Assert.Null(registros[1].Data);
             Assert.Equal(0, registros[2].Codigo);
             Assert.Equal(50m, registros[2].Valor);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            var valor = new DadoDecimal { PosicaoInicial = 0, PosicaoFinal = 7, QuantidadeCasas = 2 };
+            Assert.Equal(1234.56m, valor.Ler("00123456"));
+            Assert.Equal(0m, valor.Ler("        "));
         }
 
         [Theory]
@@ -79,10 +84,11 @@ namespace Mivorio.Testes
         }
 
         [Fact]
-        public void DadoData_FormatoMaiorQueOCampoLancaFormatoDataInvalido()
+        public void DadoData_CampoEmBrancoEhNuloEFormatoMaiorQueOCampoLancaFormatoDataInvalido()
         {
             var dado = new DadoData { PosicaoInicial = 0, PosicaoFinal = 7, FormatoData = "dd/MM/yyyy" };
 
+            Assert.Null(dado.Ler("        "));
             Assert.Throws<FormatoDataInvalidoExcecao>(() => dado.Ler("14122026"));
         }
 

@@ -17,7 +17,7 @@ namespace Mivorio.LeitorArquivo.Atributos
             int ano = CortarValor(valor, FormatoData.IndexOf("y"), FormatoData.Count(x => x == 'y'));
             int mes = CortarValor(valor, FormatoData.IndexOf("M"), FormatoData.Count(x => x == 'M'));
             int dia = CortarValor(valor, FormatoData.IndexOf("d"), FormatoData.Count(x => x == 'd'));
-            int hora = CortarValor(valor, FormatoData.IndexOf("h"), FormatoData.Count(x => x == 'h'));
+            int hora = CortarValor(valor, FormatoData.IndexOfAny(new[] { 'h', 'H' }), FormatoData.Count(x => x == 'h' || x == 'H'));
             int minuto = CortarValor(valor, FormatoData.IndexOf("m"), FormatoData.Count(x => x == 'm'));
             int segundo = CortarValor(valor, FormatoData.IndexOf("s"), FormatoData.Count(x => x == 's'));
             // A field that is all zeros, such as "00/00/0000", becomes null instead of an invalid
@@ -49,7 +49,7 @@ namespace Mivorio.LeitorArquivo.Atributos
         public override object Ler(string linha)
         {
             string valor = base.Ler(linha);
-            return valor?.Length > 0 ? CortarData(valor) : null;
+            return !string.IsNullOrWhiteSpace(valor) ? CortarData(valor) : null;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 
 namespace Mivorio.LeitorArquivo.Atributos
@@ -14,13 +15,13 @@ namespace Mivorio.LeitorArquivo.Atributos
             valor = new string(valor.Where(x => char.IsDigit(x)).ToArray());
             string inteiro = valor.Substring(0, valor.Length - QuantidadeCasas);
             decimal casasDecimais = QuantidadeCasas > 0 ?
-                decimal.Parse($"0,{valor.Substring(valor.Length - QuantidadeCasas, QuantidadeCasas)}") : decimal.Zero;
+                decimal.Parse($"0.{valor.Substring(valor.Length - QuantidadeCasas, QuantidadeCasas)}", CultureInfo.InvariantCulture) : decimal.Zero;
             return decimal.Parse(inteiro) + casasDecimais;
         }
         public override object Ler(string linha)
         {
             dynamic valor = base.Ler(linha);
-            return valor != null ? TratarValor(valor) : decimal.Zero;
+            return !string.IsNullOrWhiteSpace(valor) ? TratarValor(valor) : decimal.Zero;
         }
     }
 }
