@@ -3,6 +3,9 @@ using System.Threading.Tasks;
 using IntegradorHubCount;
 using IntegradorHubCount.Dto.ConstrutoresPadrao;
 using IntegradorHubCount.Dto.Padrao;
+using IntegradorHubCount.Excecoes;
+using IntegradorHubCount.Servicos.Padrao;
+using IntegradorHubCount.Servicos.Requisicoes;
 using IntegradorHubCount.Utilitarios.Enums;
 using Newtonsoft.Json;
 using Xunit;
@@ -106,6 +109,19 @@ namespace Mivorio.Testes
 
             var envio = Assert.Single(AmbienteTestes.HubCount.Envios(url));
             Assert.Equal(new[] { 1, 2 }, envio.Select(x => (int)x["Numero"]));
+            await Assert.ThrowsAsync<ExcecaoRequisicaoApi>(() => integrador.ProcessarDadosHubCount("[]", AmbienteTestes.HubCount.Endereco + "desconhecido"));
+        }
+
+        [Fact]
+        public async Task Servicos_ApiSemRespostaViraFalhaSemLancar()
+        {
+            var api = new ApiRest("http://127.0.0.1:1/");
+
+            var conta = await new ServicoConta(api).CriarConta(Conta(CnpjLocatario, CnpjEmpresa));
+            var dashboard = await new ServicoDashboard(api).ProcessarDadosDashboardHubCount(Dashboard(CnpjLocatario));
+
+            Assert.False(conta.Sucesso);
+            Assert.False(dashboard.Sucesso);
         }
     }
 }

@@ -56,8 +56,7 @@ namespace IntegradorHubCount
         }
 
         /// <summary>
-        /// No result is returned; the integration service swallows every failure, so callers cannot
-        /// tell a send succeeded.
+        /// No result is returned; a failed or cancelled send throws, so callers learn of it.
         /// </summary>
         public async Task ProcessarDadosHubCount(object jsonIntegracao, string urlIntegracao, CancellationToken tokenCancelamento = default)
         {

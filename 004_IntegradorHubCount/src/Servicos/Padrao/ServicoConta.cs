@@ -117,13 +117,14 @@ public class ServicoConta : IServicoConta
             // fields.
             var respostaConta = JsonConvert.DeserializeObject<RespostaConta>(respostaApi.Content);
             
-            if (respostaConta.Sucesso)
+            // An empty body deserializes to null, which counts as a failure without details.
+            if (respostaConta?.Sucesso == true)
             {
                 resultado.DefinirValor(respostaConta);
             }
             else
             {
-                if (respostaConta.Erro != null)
+                if (respostaConta?.Erro != null)
                 {
                     // The API's numeric error code becomes the failure key, for example 500
                     // becomes "500". The message and the details are joined as "message: details".

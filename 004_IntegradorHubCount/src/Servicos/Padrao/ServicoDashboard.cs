@@ -144,13 +144,14 @@ public class ServicoDashboard : IServicoDashboard
         try
         {
             var respostaDashboard = JsonConvert.DeserializeObject<T>(respostaApi.Content);
-            if (respostaDashboard.Sucesso)
+            // An empty body deserializes to null, which counts as a failure without details.
+            if (respostaDashboard?.Sucesso == true)
             {
                 resultado.DefinirValor(respostaDashboard);
             }
             else
             {
-                if (respostaDashboard.Erro != null)
+                if (respostaDashboard?.Erro != null)
                 {
                     // The numeric code becomes the key, and the message and details are joined as
                     // "message: details". If either part is null, it shows as empty around the

@@ -14,15 +14,11 @@ namespace IntegradorHubCount.Servicos.Padrao
     {
         public async Task ProcessarDadosHubCount(object jsonDados, string urlIntegracao, CancellationToken tokenCancelamento = default)
         {
-            // Every exception, including cancellation, is swallowed; the caller never learns of a
-            // failure.
-            try
-            {
-                var apiRest = new ApiRest(urlIntegracao);
-                IRestRequest requestRestSharp = GerarConfiguracaoRestSharp(jsonDados, urlIntegracao);
-                await apiRest.ExecutarRequisicaoAsync(requestRestSharp, tokenCancelamento);
-            }
-            catch { }
+            // A failed or cancelled delivery reaches the caller as ExcecaoRequisicaoApi or
+            // OperationCanceledException.
+            var apiRest = new ApiRest(urlIntegracao);
+            IRestRequest requestRestSharp = GerarConfiguracaoRestSharp(jsonDados, urlIntegracao);
+            await apiRest.ExecutarRequisicaoAsync(requestRestSharp, tokenCancelamento);
         }
 
         private IRestRequest GerarConfiguracaoRestSharp(object jsonDados, string urlIntegracao)

@@ -27,12 +27,14 @@ namespace IntegradorHubCount.Servicos.Requisicoes
             var manipuladorAssincrono = ExecutarComCallback(requisicao, tarefaConclusao, tokenCancelamento);
             // Cancelling aborts the in-flight request and cancels the task; the callback ignores
             // anything that arrives later.
-            tokenCancelamento.Register(() =>
+            var registro = tokenCancelamento.Register(() =>
             {
                 manipuladorAssincrono.Abort();
                 // TrySet is used because the callback may already have completed the task.
                 tarefaConclusao.TrySetCanceled();
             });
+            // The registration is released when the request ends, so a long-lived token keeps none.
+            tarefaConclusao.Task.ContinueWith(_ => registro.Dispose(), TaskScheduler.Default);
             return tarefaConclusao.Task;
         }
 
