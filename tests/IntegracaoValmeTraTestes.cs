@@ -208,5 +208,24 @@ namespace Mivorio.Testes
             Assert.Equal("Integração cancelada pelo usuário.", Assert.Single(status.Erros));
             Assert.Empty(AmbienteTestes.HubCount.Envios(Url(configuracao, url)));
         }
+
+        [Fact]
+        public async Task Integracao_CanceladaAntesDoEnvioDaPaginaTerminaCancelada()
+        {
+            using var cenario = new CenarioValmeTra("11222333000181", "11444777000161");
+            cenario.Adicionar("TBL_NOTAS_FATURAMENTO", new NotaFiscalSaidaDto(), new NotaFiscalSaidaDto());
+            var configuracao = await ConfigurarWebhooks(cenario);
+            var status = new StatusIntegracao("Nota Fiscal Venda");
+            // The first record counted cancels the row, so the page's send starts after the cancel.
+            status.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(StatusIntegracao.QuantidadeRegistrosProcessados)) status.ComandoCancelar.Execute(null);
+            };
+
+            await cenario.Resolver<IServicoIntegracao>().ProcessarIntegracaoAsync(configuracao, new ObservableCollection<StatusIntegracao> { status });
+
+            Assert.Equal((EStatusIntegracao.Cancelado, 2), (status.Estado, status.QuantidadeRegistrosProcessados));
+            Assert.Empty(AmbienteTestes.HubCount.Envios(configuracao.DescricaoUrlNotaFiscalVenda));
+        }
     }
 }

@@ -29,7 +29,10 @@ namespace IntegradorHubCount.Servicos.Requisicoes
             // anything that arrives later.
             var registro = tokenCancelamento.Register(() =>
             {
-                manipuladorAssincrono.Abort();
+                // HttpWebRequest.Abort throws NullReferenceException while the body is still being
+                // written, as it always is for a token cancelled before the send; by then it has
+                // already aborted the request, so only the task is left to cancel.
+                try { manipuladorAssincrono.Abort(); } catch (System.NullReferenceException) { }
                 // TrySet is used because the callback may already have completed the task.
                 tarefaConclusao.TrySetCanceled();
             });
