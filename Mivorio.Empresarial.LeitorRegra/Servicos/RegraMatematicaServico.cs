@@ -45,9 +45,9 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                 PropertyInfo[] propriedades = typeof(T).GetProperties();
                 // Only properties flagged CampoRegra with a non-empty value are treated as
                 // formulas; others are skipped.
-                IEnumerable<PropertyInfo> properti = propriedades.Where(x => x.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false).Length > 0 && (x.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false)[0] as DescricaoCampoRegraAttribute).CampoRegra && (!string.IsNullOrEmpty(x.GetValue(dados, null) == null ? "" : x.GetValue(dados, null).ToString())));
+                IEnumerable<PropertyInfo> propriedadesRegra = propriedades.Where(x => x.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false).Length > 0 && (x.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false)[0] as DescricaoCampoRegraAttribute).CampoRegra && (!string.IsNullOrEmpty(x.GetValue(dados, null) == null ? "" : x.GetValue(dados, null).ToString())));
  
-                foreach (PropertyInfo propriedadeRegra in properti)
+                foreach (PropertyInfo propriedadeRegra in propriedadesRegra)
                 {
  
                     
@@ -64,7 +64,7 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
  
                         // Unstripped segments of the original formula, used afterwards to find
                         // names that matched no property.
-                        var rtojoi = regra.Split('@').ToList();
+                        var segmentosRegra = regra.Split('@').ToList();
 
                     foreach (PropertyInfo propertyInfoName in propriedades.Where(x => x.GetCustomAttributes(typeof(DescricaoCampoRegraAttribute), false).Length > 0))
                     {
@@ -74,21 +74,17 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
                             DescricaoCampoRegraAttribute desc = attribute[0] as DescricaoCampoRegraAttribute;
                             // Every '@' is rewritten as a space, so once a name matches, the remaining
                             // segments lose their '@' markers; only the whole name is replaced.
-                            if (desc != null && palavras.Contains(desc.Nome.Replace("@", "").ToString()))
+                            if (desc != null && palavras.Contains(desc.Nome.Replace("@", "")))
                                 regra = Regex.Replace(regra.Replace("@", " "), @"\b" + Regex.Escape(desc.Nome) + @"\b", propertyInfoName.GetValue(dados, null).ToString().Replace(",", "."));
                         }
                     }
 
 
                     //se existir algum nome na regra de nenhuma propriedade da entidade os caracteres fora da regra serao substituidos por zero
-                    rtojoi.ForEach(x => {
-                        decimal numero = 0;
-
+                    segmentosRegra.ForEach(x => {
                         // Segments that parse as numbers stay; anything else is treated as an
                         // unknown name and replaced with "0".
-                        if (decimal.TryParse(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', ' ' }), out numero))
-                            regra = regra;
-                        else
+                        if (!decimal.TryParse(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', ' ' }), out _))
                             regra = Regex.Replace(regra, @"@?\b" + Regex.Escape(RemoverCaracteresEspecificos(x, new List<char> { '+', '-', '/', '*', '(', ')', '=', '1', '2', '3', '4', '5', '6', '7', '8', '9', '0', ' ', '.' })) + @"\b", "0");
                     });
 
@@ -103,7 +99,7 @@ namespace Mivorio.Empresarial.LeitorRegra.Servicos
  
                             DataTable dt = new DataTable();
                             object resultado = dt.Compute(regra, "");
-                            setarValor.SetValue(dados, Convert.ChangeType(Convert.ToDecimal(resultado), typeof(Decimal)), null);
+                            setarValor.SetValue(dados, Convert.ToDecimal(resultado), null);
                         }
                         catch (Exception ex)
                         {
