@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
 using Mivorio.LeitorArquivo.Atributos;
-using Mivorio.LeitorArquivo.Excecoes;
 using Mivorio.LeitorArquivo.Enumeradores;
 
 namespace Mivorio.LeitorArquivo
@@ -56,7 +55,7 @@ namespace Mivorio.LeitorArquivo
                 {
                     // If a member carries several Dado attributes, only the first one returned is
                     // used.
-                    var atributo= ((MemberInfo)objeto).GetCustomAttributes(true).OfType<Dado>().ToList()?.First();
+                    var atributo= ((MemberInfo)objeto).GetCustomAttributes(true).OfType<Dado>().First();
                     var valor = atributo?.Ler(linha);
                     // Properties without a setter are skipped without error.
                     if (objeto is FieldInfo)
