@@ -92,10 +92,8 @@ public class ServicoConta : IServicoConta
     /// </summary>
     private IRestRequest GerarConfiguracaoRestSharp(DtoConta dtoConta)
     {
-        // If the endpoint enum has no description, an empty endpoint is used, and the request then
-        // goes to the client's base address.
         var requisicaoRest = new ConfigurarRest(
-            endpoint: ValidacoesComuns.ObterDescricao(EEndpoint.CriarAtualizarConta) ?? "",
+            endpoint: ValidacoesComuns.ObterDescricao(EEndpoint.CriarAtualizarConta),
             metodoRest: Method.POST
         )
         .AdicionarCorpoJson(dtoConta, ParameterType.RequestBody)

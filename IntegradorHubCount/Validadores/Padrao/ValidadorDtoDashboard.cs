@@ -13,19 +13,19 @@ namespace IntegradorHubCount.Validadores.Padrao
         /// Unlike the account validator, all fields are checked independently, so several failures
         /// can be reported at once.
         /// </summary>
-        public void Validar(DtoDashboard dtoEmbbeding, IResultado<RespostaDashboard> resultado)
+        public void Validar(DtoDashboard dtoDashboard, IResultado<RespostaDashboard> resultado)
         {
-            if (!ValidacoesComuns.NaoEhNuloOuVazio(dtoEmbbeding))
+            if (!ValidacoesComuns.NaoEhNuloOuVazio(dtoDashboard))
             {
                 resultado.AdicionarFalha("DtoEmbbeding", "Dados do Dashboard não informados.", ENivelResultado.Erro);
                 return;
             }
-            ValidacoesComuns.ValidarCampoObrigatorio(dtoEmbbeding, x => x.Token, resultado);
-            ValidacoesComuns.ValidarCampoObrigatorio(dtoEmbbeding, x => x.CnpjEmpresa, resultado,
+            ValidacoesComuns.ValidarCampoObrigatorio(dtoDashboard, x => x.Token, resultado);
+            ValidacoesComuns.ValidarCampoObrigatorio(dtoDashboard, x => x.CnpjEmpresa, resultado,
                 valor => ValidacoesComuns.EhCpfOuCnpj(valor?.ToString()),
                 "CNPJ da empresa é inválido.");
             // Either a CPF or a CNPJ is accepted for the tenant ID.
-            ValidacoesComuns.ValidarCampoObrigatorio(dtoEmbbeding, x => x.CpfCnpjLocatario, resultado,
+            ValidacoesComuns.ValidarCampoObrigatorio(dtoDashboard, x => x.CpfCnpjLocatario, resultado,
                 valor => ValidacoesComuns.EhCpfOuCnpj(valor?.ToString()),
                 "CNPJ do escritório contábil é inválido.");
         }
