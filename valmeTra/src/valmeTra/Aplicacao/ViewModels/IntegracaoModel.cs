@@ -1,3 +1,4 @@
+using Mivorio.Empresarial.BD.Tabelas.HubCount;
 using valmeTra.src.valmeTra.Aplicacao.Comandos;
 using valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
 using valmeTra.src.valmeTra.Core.Domain.Interfaces;
@@ -208,11 +209,11 @@ namespace valmeTra.src.valmeTra.Aplicacao.ViewModels
             {
                 DefinirErroAtualizacaoDashboard(false);
                 IsAtualizandoDados = true;
-                var Configuracao = await _servicoIntegracaoConta.ProcessarIntegracaoCliente();
+                var resultadoConta = await _servicoIntegracaoConta.ProcessarIntegracaoCliente();
 
-                if (!Configuracao.Sucesso)
+                if (!resultadoConta.Sucesso)
                 {
-                    foreach (var item in Configuracao.Falhas)
+                    foreach (var item in resultadoConta.Falhas)
                     {
                         // The service's invalid-CNPJ message is replaced with a hint to contact
                         // support. Every other message is shown unchanged.
@@ -224,7 +225,7 @@ namespace valmeTra.src.valmeTra.Aplicacao.ViewModels
                     return;
                 }
 
-                _configuracaoViewModel.AtualizarUrlsIntegracao(Configuracao.Valor);
+                _configuracaoViewModel.AtualizarUrlsIntegracao(resultadoConta.Valor);
                 await _configuracaoViewModel.SalvarAsync();
 
                 await ProcessarIntegracaoAsync();
@@ -282,7 +283,7 @@ namespace valmeTra.src.valmeTra.Aplicacao.ViewModels
         /// <summary>
         /// Obtém todas as propriedades booleanas com o atributo [Description] e que possuem valor true.
         /// </summary>
-        private List<StatusIntegracao> ObterPropriedadesDeIntegracao(Mivorio.Empresarial.BD.Tabelas.HubCount.ConfiguracaoHubcount configuracao)
+        private List<StatusIntegracao> ObterPropriedadesDeIntegracao(ConfiguracaoHubcount configuracao)
         {
             // Which items sync depends on the configuration class: a bool property with
             // [Description] that is true becomes one row, and its description becomes the row's

@@ -52,7 +52,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos
                .DefinirSiglaEstado(filialEmpresa.Entidades.Cidades.Estados.Uf)
                .DefinirNomeEmpresa(empresa.Nome)
                .DefinirCnpjEmpresa(_criptografiaServico.Decifra(empresa.CnpjCpf))
-               .DefinirToken(_dadosConexao.TokevalmeTra)
+               .DefinirToken(_dadosConexao.TokenvalmeTra)
                .Construir();
 
             return await _integrador.CriarAtualizarContaHubCount(dtoConta);

@@ -1,5 +1,6 @@
 using IntegradorHubCount.Contratos;
 using IntegradorHubCount.Dto.ConstrutoresPadrao;
+using IntegradorHubCount.Utilitarios.Enums;
 using Mivorio.Empresarial.Bibliotecas.Interfaces;
 using valmeTra.src.valmeTra.Core.Domain.Interfaces;
 using System;
@@ -51,7 +52,7 @@ namespace valmeTra.src.valmeTra.Core.Servicos
             var dtoDashboard = new ConstrutorDtoDashboard()
               .DefinirCpfCnpjLocatario(filialEmpresa.Entidades.NumeroCPFCNPJSemFormatacao)
               .DefinirCnpjEmpresa(_criptografiaServico.Decifra(empresa.CnpjCpf))
-              .DefinirToken(_dadosConexao.TokevalmeTra)
+              .DefinirToken(_dadosConexao.TokenvalmeTra)
               .Construir();
 
             var resultado = await _integrador.ProcessarDadosDashboardHubCount(dtoDashboard);
@@ -70,8 +71,8 @@ namespace valmeTra.src.valmeTra.Core.Servicos
             var dtoDashboard = new ConstrutorDtoEmbbeding()
               .DefinirCnpjEmpresa(_criptografiaServico.Decifra(empresa.CnpjCpf))
               .DefinirCnpjEscritorioContabil(filialEmpresa.Entidades.NumeroCPFCNPJSemFormatacao)
-              .DefinirToken(_dadosConexao.TokevalmeTra)
-              .DefinirTipoLink(IntegradorHubCount.Utilitarios.Enums.ETipoLink.HubCountBI)
+              .DefinirToken(_dadosConexao.TokenvalmeTra)
+              .DefinirTipoLink(ETipoLink.HubCountBI)
               .Construir();
 
             var resultado = await _integrador.GerarLinkMagico(dtoDashboard);

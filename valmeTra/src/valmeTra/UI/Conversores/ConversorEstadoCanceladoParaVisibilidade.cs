@@ -20,15 +20,15 @@ namespace valmeTra.src.valmeTra.UI.Conversores
 			// unbound status hides the element.
 			if (valor is EStatusIntegracao estado)
 			{
-				bool isCarregando = estado == EStatusIntegracao.Cancelado;
+				bool isCancelado = estado == EStatusIntegracao.Cancelado;
 
 				// Apply inversion if needed
 				if (inverted)
 				{
-					isCarregando = !isCarregando;
+					isCancelado = !isCancelado;
 				}
 
-				return isCarregando ? Visibility.Visible : Visibility.Collapsed;
+				return isCancelado ? Visibility.Visible : Visibility.Collapsed;
 			}
 
 			return Visibility.Collapsed;

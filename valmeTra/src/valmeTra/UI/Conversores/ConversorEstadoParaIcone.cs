@@ -37,8 +37,7 @@ namespace valmeTra.src.valmeTra.UI.Conversores
 				try
 				{
 					// Cria e retorna o BitmapImage se o caminho for válido
-					var bitmapImage = new BitmapImage(new Uri(caminhoIcone, UriKind.Absolute));
-					return bitmapImage;
+					return new BitmapImage(new Uri(caminhoIcone, UriKind.Absolute));
 				}
 				catch (Exception ex)
 				{

@@ -14,7 +14,7 @@ namespace valmeTra.src.valmeTra.Core.Domain.Interfaces
         DateTime DataFinalLogin { get; set; }
         DateTime DataInicialLogin { get; set; }
         string NomeUsuario { get; set; }
-        string TokevalmeTra { get; }
+        string TokenvalmeTra { get; }
         LinqToDbConnectionOptions SqlConnectionBuilder { get; set; }
     }
 }

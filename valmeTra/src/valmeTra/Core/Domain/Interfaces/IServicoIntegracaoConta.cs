@@ -1,6 +1,9 @@
 using IntegradorHubCount.Contratos.TratamentoResultados;
 using IntegradorHubCount.Entidades.Padrao;
+using Mivorio.Empresarial.BD.Tabelas.HubCount;
+using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
 
 namespace valmeTra.src.valmeTra.Core.Domain.Interfaces
 {
@@ -9,7 +12,7 @@ namespace valmeTra.src.valmeTra.Core.Domain.Interfaces
     /// bound to the UI.
     /// </summary>
     public interface IServicoIntegracao { 
-        Task ProcessarIntegracaoAsync(Mivorio.Empresarial.BD.Tabelas.HubCount.ConfiguracaoHubcount configuracao, System.Collections.ObjectModel.ObservableCollection<global::valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns.StatusIntegracao> statusIntegracao);
+        Task ProcessarIntegracaoAsync(ConfiguracaoHubcount configuracao, ObservableCollection<StatusIntegracao> statusIntegracao);
     }
 
     public interface IServicoIntegracaoConta

@@ -52,10 +52,9 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
                 }
 
                 var url = _configuracaoModel.BuscarConfiguracao().DescricaoUrlContaPagar;
-                var tamanhoPaginacao = _tamanhoPorConsultaPadrao;
                 // Rounds up so a partial last page still gets its own page; for example, 12001
                 // records at 5000 per page give 3 pages.
-                var totalPaginas = (int)Math.Ceiling((double)totalRegistros / tamanhoPaginacao);
+                var totalPaginas = (int)Math.Ceiling((double)totalRegistros / _tamanhoPorConsultaPadrao);
 
                 using (var semaforo = new SemaphoreSlim(_tamanhoSemaphore))
                 {

@@ -27,8 +27,8 @@ namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
             IServicoQueryIntegracao servicoQueryIntegracao,
             IConfiguracaoModel configuracaoModel) : base(repositorio, integrador)
         {
-            _configuracaoModel = configuracaoModel ?? throw (new ArgumentNullException(nameof(configuracaoModel)));
-            _servicoQueryIntegracao = servicoQueryIntegracao ?? throw (new ArgumentNullException(nameof(servicoQueryIntegracao)));
+            _configuracaoModel = configuracaoModel ?? throw new ArgumentNullException(nameof(configuracaoModel));
+            _servicoQueryIntegracao = servicoQueryIntegracao ?? throw new ArgumentNullException(nameof(servicoQueryIntegracao));
         }
 
         /// <summary>

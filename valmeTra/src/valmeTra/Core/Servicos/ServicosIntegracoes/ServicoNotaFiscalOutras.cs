@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows;
 using Autofac;
 using IntegradorHubCount.Contratos;
-using valmeTra.src.valmeTra.Core.Domain.Entidades;
 using valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns;
 using valmeTra.src.valmeTra.Core.Domain.Entidades.Dtos;
 using valmeTra.src.valmeTra.Core.Domain.Interfaces;
-using Mivorio.Empresarial.BD;
 using Mivorio.Empresarial.Utilitarios;
-using Mivorio.Empresarial.Bibliotecas;
 
 namespace valmeTra.src.valmeTra.Core.Servicos.ServicosIntegracoes
 {

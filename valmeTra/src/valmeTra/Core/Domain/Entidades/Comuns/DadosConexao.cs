@@ -18,6 +18,6 @@ namespace valmeTra.src.valmeTra.Core.Domain.Entidades.Comuns
 
         public LinqToDbConnectionOptions SqlConnectionBuilder { get; set; }
 
-        public string TokevalmeTra { get; } = "<HUBCOUNT_API_TOKEN>";
+        public string TokenvalmeTra { get; } = "<HUBCOUNT_API_TOKEN>";
     }
 }
