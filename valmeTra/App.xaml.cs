@@ -66,7 +66,7 @@ namespace valmeTra
 					{
 						// Falls back to a fixed label when the exception carries no file name, so
 						// the message never shows an empty name.
-						var nomeArquivo = string.IsNullOrWhiteSpace(ex.FileName) ? "desconhecido" : System.IO.Path.GetFileName(ex.FileName);
+						var nomeArquivo = string.IsNullOrWhiteSpace(ex.FileName) ? "desconhecido" : Path.GetFileName(ex.FileName);
 						MostrarErroEEncerrar("Arquivo de configuração ausente", $"O arquivo necessário não foi encontrado: '{nomeArquivo}'.\n\nCaminho: {ex.FileName}");
 						throw;
 					}

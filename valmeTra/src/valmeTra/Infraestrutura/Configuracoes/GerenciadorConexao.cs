@@ -40,8 +40,8 @@ namespace valmeTra.src.valmeTra.Infraestrutura.Configuracoes
             var usuario = _servicoLeituraXmlConexoes.ObterValorConexao($"conection_{servidor}.user");
             // The password is stored encrypted in the file and only decrypted here, just before it
             // goes into the connection string.
-            var senhaCiptografada = _servicoLeituraXmlConexoes.ObterValorConexao($"conection_{servidor}.password");
-            var senhaDecriptografada = _criptografiaServico.Decifra(senhaCiptografada);
+            var senhaCriptografada = _servicoLeituraXmlConexoes.ObterValorConexao($"conection_{servidor}.password");
+            var senhaDecriptografada = _criptografiaServico.Decifra(senhaCriptografada);
 
             var enderecoConexao = CriarConexaoSql(enderecoServidor, nomeBanco, usuario, senhaDecriptografada);
 
@@ -70,7 +70,7 @@ namespace valmeTra.src.valmeTra.Infraestrutura.Configuracoes
                 Password = senha
             };
 
-            var LinqToDbBuilder = new LinqToDB.Configuration.LinqToDbConnectionOptionsBuilder();
+            var LinqToDbBuilder = new LinqToDbConnectionOptionsBuilder();
 
             LinqToDbBuilder.UseSqlServer(SqlBuilder.ConnectionString);
 
