@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using IntegradorHubCount;
 using IntegradorHubCount.Dto.ConstrutoresPadrao;
@@ -110,6 +112,20 @@ namespace Mivorio.Testes
             var envio = Assert.Single(AmbienteTestes.HubCount.Envios(url));
             Assert.Equal(new[] { 1, 2 }, envio.Select(x => (int)x["Numero"]));
             await Assert.ThrowsAsync<ExcecaoRequisicaoApi>(() => integrador.ProcessarDadosHubCount("[]", AmbienteTestes.HubCount.Endereco + "desconhecido"));
+        }
+
+        [Fact]
+        public async Task ProcessarDadosHubCount_CanceladoLogoAposIniciarTerminaCancelado()
+        {
+            using var integrador = NovoIntegrador();
+            using var cancelamento = new CancellationTokenSource();
+            var envio = integrador.ProcessarDadosHubCount("[]", AmbienteTestes.HubCount.Endereco + "desconhecido", cancelamento.Token);
+
+            // The cancel lands while the request body is still being written.
+            cancelamento.Cancel();
+
+            Assert.Same(envio, await Task.WhenAny(envio, Task.Delay(5000)));
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => envio);
         }
 
         [Fact]

@@ -23,6 +23,10 @@ namespace IntegradorHubCount.Servicos.Requisicoes
             IRestRequest requisicao,
             CancellationToken tokenCancelamento = default)
         {
+            // A request whose token is already cancelled is not started at all.
+            if (tokenCancelamento.IsCancellationRequested)
+                return Task.FromCanceled<IRestResponse>(tokenCancelamento);
+
             var tarefaConclusao = new TaskCompletionSource<IRestResponse>();
             var manipuladorAssincrono = ExecutarComCallback(requisicao, tarefaConclusao, tokenCancelamento);
             // Cancelling aborts the in-flight request and cancels the task; the callback ignores
@@ -30,8 +34,8 @@ namespace IntegradorHubCount.Servicos.Requisicoes
             var registro = tokenCancelamento.Register(() =>
             {
                 // HttpWebRequest.Abort throws NullReferenceException while the body is still being
-                // written, as it always is for a token cancelled before the send; by then it has
-                // already aborted the request, so only the task is left to cancel.
+                // written; by then it has already aborted the request, so only the task is left to
+                // cancel.
                 try { manipuladorAssincrono.Abort(); } catch (System.NullReferenceException) { }
                 // TrySet is used because the callback may already have completed the task.
                 tarefaConclusao.TrySetCanceled();
